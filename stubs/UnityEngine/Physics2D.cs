@@ -41,17 +41,19 @@ public static class Physics2D
 {
     internal static List<(Collider2D, Collider2D)> contacts = new List<(Collider2D, Collider2D)>();
 
-    // Host side: two colliders touch, until EndContact.
-    public static void BeginContact(Collider2D a, Collider2D b)
+    // Host side: the colliders of two objects touch, until EndContact.
+    public static void BeginContact(GameObject a, GameObject b)
     {
-        contacts.Add((a, b));
-        Tell("OnCollisionEnter2D", a, b);
+        (Collider2D, Collider2D) contact = (a.GetComponent<Collider2D>(), b.GetComponent<Collider2D>());
+        contacts.Add(contact);
+        Tell("OnCollisionEnter2D", contact);
     }
 
-    public static void EndContact(Collider2D a, Collider2D b)
+    public static void EndContact(GameObject a, GameObject b)
     {
-        contacts.Remove((a, b));
-        Tell("OnCollisionExit2D", a, b);
+        (Collider2D, Collider2D) contact = (a.GetComponent<Collider2D>(), b.GetComponent<Collider2D>());
+        contacts.Remove(contact);
+        Tell("OnCollisionExit2D", contact);
     }
 
     // The nearest collider whose line the ray crosses beyond its origin and within distance.
@@ -88,14 +90,16 @@ public static class Physics2D
                 obj.transform.position += (Vector3)(body.velocity * Time.deltaTime);
             }
         }
-        foreach ((Collider2D a, Collider2D b) in contacts.ToArray())
+        foreach ((Collider2D, Collider2D) contact in contacts.ToArray())
         {
-            Tell("OnCollisionStay2D", a, b);
+            Tell("OnCollisionStay2D", contact);
         }
     }
 
-    private static void Tell(string message, Collider2D a, Collider2D b)
+    // Each side is told of the other.
+    private static void Tell(string message, (Collider2D a, Collider2D b) contact)
     {
+        (Collider2D a, Collider2D b) = contact;
         Engine.SendTo(a.gameObject, message, new Collision2D { collider = b });
         Engine.SendTo(b.gameObject, message, new Collision2D { collider = a });
     }

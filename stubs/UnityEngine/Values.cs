@@ -3,16 +3,10 @@ using System;
 
 namespace UnityEngine;
 
-public struct Vector2
+public struct Vector2(float x, float y)
 {
-    public float x;
-    public float y;
-
-    public Vector2(float x, float y)
-    {
-        this.x = x;
-        this.y = y;
-    }
+    public float x = x;
+    public float y = y;
 
     public float magnitude => MathF.Sqrt(x * x + y * y);
 
@@ -23,18 +17,11 @@ public struct Vector2
     public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
 }
 
-public struct Vector3
+public struct Vector3(float x, float y, float z)
 {
-    public float x;
-    public float y;
-    public float z;
-
-    public Vector3(float x, float y, float z)
-    {
-        this.x = x;
-        this.y = y;
-        this.z = z;
-    }
+    public float x = x;
+    public float y = y;
+    public float z = z;
 
     public static Vector3 zero => new Vector3(0, 0, 0);
     public static Vector3 up => new Vector3(0, 1, 0);
@@ -45,20 +32,12 @@ public struct Vector3
     public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
 }
 
-public struct Color
+public struct Color(float r, float g, float b, float a)
 {
-    public float r;
-    public float g;
-    public float b;
-    public float a;
-
-    public Color(float r, float g, float b, float a)
-    {
-        this.r = r;
-        this.g = g;
-        this.b = b;
-        this.a = a;
-    }
+    public float r = r;
+    public float g = g;
+    public float b = b;
+    public float a = a;
 
     public static Color white => new Color(1, 1, 1, 1);
 }
