@@ -5,14 +5,7 @@ using UnityEngine.UI;
 // Builds the level's objects as the scene would, with their values and references set.
 public static class Level
 {
-    public static GameObject player;
-    public static GameObject rider;
-    public static GameObject floor;
-    public static GameObject goal;
-    public static GameObject camera;
-    public static GameObject hills;
-    public static GameObject glideBar;
-    public static GameObject menu;
+    public static GameObject player, rider, floor, goal, camera, hills, glideBar, menu;
 
     // Registers the level under its scene's name and loads it.
     public static void Load()

@@ -2,8 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 
-// The host's part: loads the level, then runs frames while holding buttons and beginning and
-// ending contacts as a player and the physics engine would. One line is printed per step.
+// The host's part: a run of frames, with buttons and contacts as a player and physics would give.
 Level.Load();
 Physics2D.BeginContact(Level.player, Level.floor);
 Frames(25, "riding");
@@ -32,7 +31,6 @@ Frames(25, "riding");
 Physics2D.BeginContact(Level.rider, Level.floor);
 Frames(10, "crash");
 Level.player.GetComponent<PlayerController>().QuitGame();
-Console.WriteLine(Application.isQuitting ? "quit" : "still running");
 return Application.isQuitting ? 0 : 1;
 
 // Left pressed on the floor, then the body leaves it.
@@ -53,8 +51,8 @@ void Frames(int count, string step)
     string shown = menu.activeSelf ? menu.transform.GetChild(0).GetComponent<Text>().text : "hidden";
     Vector2 velocity = Level.player.GetComponent<Rigidbody2D>().velocity;
     Vector3 camera = Level.camera.transform.position;
-    Console.WriteLine($"{step}: menu {shown}, glide meter {Level.glideBar.GetComponent<Slider>().value:0.00}, "
-        + $"bar alpha {Level.glideBar.GetComponent<CanvasGroup>().alpha:0.00}, velocity ({velocity.x:0.00}, {velocity.y:0.00}), "
+    Console.WriteLine($"{step}: menu {shown}, meter {Level.glideBar.GetComponent<Slider>().value:0.00}, "
+        + $"alpha {Level.glideBar.GetComponent<CanvasGroup>().alpha:0.00}, velocity ({velocity.x:0.00}, {velocity.y:0.00}), "
         + $"rotation {Level.player.transform.eulerAngles.z:0.0}, camera ({camera.x:0.00}, {camera.y:0.00}, {camera.z:0}), "
-        + $"hills x from camera {Level.hills.transform.position.x - camera.x:0.0000}");
+        + $"hills {Level.hills.transform.position.x - camera.x:0.0000}");
 }

@@ -69,11 +69,14 @@ public static class Engine
         }
     }
 
+    // Every component of type T in the loaded scene.
+    internal static T[] All<T>() => objects.SelectMany(obj => obj.components).OfType<T>().ToArray();
+
     private static void SendAll(string message)
     {
-        foreach (GameObject obj in objects.ToArray())
+        foreach (MonoBehaviour behaviour in All<MonoBehaviour>())
         {
-            SendTo(obj, message);
+            Send(behaviour, message);
         }
     }
 

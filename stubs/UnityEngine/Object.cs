@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine: objects, components and transforms, with only the members that
-// the scripts and the host call.
+// Stand-in for the Unity engine: objects, components and transforms.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -80,30 +79,28 @@ public class Component : Object
 public class Transform : Component, IEnumerable
 {
     internal List<Transform> children = new List<Transform>();
-    private Vector3 positionValue;
-    private Vector3 eulerAnglesValue;
 
     public Transform parent { get; private set; }
 
     // Setting it moves the children by as much.
     public Vector3 position
     {
-        get { return positionValue; }
+        get;
         set
         {
             foreach (Transform child in children)
             {
-                child.position += value - positionValue;
+                child.position += value - field;
             }
-            positionValue = value;
+            field = value;
         }
     }
 
     // z is kept in 0..360.
     public Vector3 eulerAngles
     {
-        get { return eulerAnglesValue; }
-        set { eulerAnglesValue = new Vector3(value.x, value.y, (value.z % 360 + 360) % 360); }
+        get;
+        set => field = new Vector3(value.x, value.y, (value.z % 360 + 360) % 360);
     }
 
     // Turned by z counterclockwise from (0, 1, 0).
@@ -111,7 +108,7 @@ public class Transform : Component, IEnumerable
     {
         get
         {
-            float radians = eulerAnglesValue.z * System.MathF.PI / 180;
+            float radians = eulerAngles.z * System.MathF.PI / 180;
             return new Vector3(-System.MathF.Sin(radians), System.MathF.Cos(radians), 0);
         }
     }

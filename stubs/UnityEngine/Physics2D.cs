@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine's 2D physics: bodies move by their velocity, with no gravity and no
-// collision detection; the host begins and ends contacts as the physics engine would.
+// Stand-in for the Unity engine's 2D physics: no gravity or collision detection; the host gives contacts.
 using System.Collections.Generic;
 
 namespace UnityEngine;
@@ -39,35 +38,28 @@ public class Collision2D
 
 public static class Physics2D
 {
-    internal static List<(Collider2D, Collider2D)> contacts = new List<(Collider2D, Collider2D)>();
+    internal static List<(GameObject, GameObject)> contacts = new List<(GameObject, GameObject)>();
 
     // Host side: the colliders of two objects touch, until EndContact.
     public static void BeginContact(GameObject a, GameObject b)
     {
-        (Collider2D, Collider2D) contact = (a.GetComponent<Collider2D>(), b.GetComponent<Collider2D>());
-        contacts.Add(contact);
-        Tell("OnCollisionEnter2D", contact);
+        contacts.Add((a, b));
+        Tell("OnCollisionEnter2D", a, b);
     }
 
     public static void EndContact(GameObject a, GameObject b)
     {
-        (Collider2D, Collider2D) contact = (a.GetComponent<Collider2D>(), b.GetComponent<Collider2D>());
-        contacts.Remove(contact);
-        Tell("OnCollisionExit2D", contact);
+        contacts.Remove((a, b));
+        Tell("OnCollisionExit2D", a, b);
     }
 
-    // The nearest collider whose line the ray crosses beyond its origin and within distance.
+    // The nearest collider whose line the ray, of unit direction, crosses beyond its origin and
+    // within distance.
     public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance)
     {
         RaycastHit2D hit = new RaycastHit2D();
-        direction = direction * (1 / direction.magnitude);
-        foreach (GameObject obj in Engine.objects)
+        foreach (Collider2D collider in Engine.All<Collider2D>())
         {
-            Collider2D collider = obj.GetComponent<Collider2D>();
-            if (!collider)
-            {
-                continue;
-            }
             Vector2 normal = collider.transform.up;
             Vector3 point = collider.transform.position;
             float along = ((point.x - origin.x) * normal.x + (point.y - origin.y) * normal.y) / (direction.x * normal.x + direction.y * normal.y);
@@ -82,25 +74,20 @@ public static class Physics2D
 
     internal static void Simulate()
     {
-        foreach (GameObject obj in Engine.objects.ToArray())
+        foreach (Rigidbody2D body in Engine.All<Rigidbody2D>())
         {
-            Rigidbody2D body = obj.GetComponent<Rigidbody2D>();
-            if (body)
-            {
-                obj.transform.position += (Vector3)(body.velocity * Time.deltaTime);
-            }
+            body.transform.position += (Vector3)(body.velocity * Time.deltaTime);
         }
-        foreach ((Collider2D, Collider2D) contact in contacts.ToArray())
+        foreach ((GameObject a, GameObject b) in contacts.ToArray())
         {
-            Tell("OnCollisionStay2D", contact);
+            Tell("OnCollisionStay2D", a, b);
         }
     }
 
-    // Each side is told of the other.
-    private static void Tell(string message, (Collider2D a, Collider2D b) contact)
+    // Each side is told of the other's collider.
+    private static void Tell(string message, GameObject a, GameObject b)
     {
-        (Collider2D a, Collider2D b) = contact;
-        Engine.SendTo(a.gameObject, message, new Collision2D { collider = b });
-        Engine.SendTo(b.gameObject, message, new Collision2D { collider = a });
+        Engine.SendTo(a, message, new Collision2D { collider = b.GetComponent<Collider2D>() });
+        Engine.SendTo(b, message, new Collision2D { collider = a.GetComponent<Collider2D>() });
     }
 }

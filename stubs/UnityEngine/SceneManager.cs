@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine's scene loading: a scene is built by the method the host adds
-// under its name.
+// Stand-in for the Unity engine's scene loading, by the methods the host adds.
 using System;
 using System.Collections.Generic;
 

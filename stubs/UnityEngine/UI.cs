@@ -7,14 +7,9 @@ public class Slider : Component
 {
     public float minValue;
     public float maxValue = 1;
-    private float current;
 
     // Kept within minValue..maxValue.
-    public float value
-    {
-        get { return current; }
-        set { current = Math.Clamp(value, minValue, maxValue); }
-    }
+    public float value { get; set => field = Math.Clamp(value, minValue, maxValue); }
 }
 
 public class Text : Component

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: vectors, colours and Mathf, with only what is called.
+// Stand-in for the Unity engine: values, attributes, and renderers that draw nothing.
 using System;
 
 namespace UnityEngine;
@@ -47,4 +47,40 @@ public static class Mathf
     public static float Abs(float f) => Math.Abs(f);
     public static float Round(float f) => MathF.Round(f);
     public static float Lerp(float a, float b, float t) => a + (b - a) * Math.Clamp(t, 0f, 1f);
+}
+
+public class CanvasGroup : Component
+{
+    public float alpha = 1;
+}
+
+public class SpriteRenderer : Component
+{
+    public int sortingOrder;
+}
+
+public class TrailRenderer : Component
+{
+    public Color startColor = Color.white;
+    public Color endColor = Color.white;
+}
+
+public class ParticleSystem : Component
+{
+    public bool isPlaying { get; private set; }
+
+    public void Play() => isPlaying = true;
+
+    public void Stop() => isPlaying = false;
+}
+
+public class HeaderAttribute : Attribute
+{
+    public HeaderAttribute(string header)
+    {
+    }
+}
+
+public class SerializeField : Attribute
+{
 }
