@@ -36,6 +36,7 @@ public class PlayerController : MonoBehaviour
     [SerializeField] bool hasFlipped;
     [SerializeField] bool isBoosting;
     [SerializeField] float currentSpeed = 0f;
+    float fullGlideForce;
 
     // Component Refs
     private Transform transform;
@@ -50,6 +51,7 @@ public class PlayerController : MonoBehaviour
     void Start()
     {
         zRotation = transform.eulerAngles.z;
+        fullGlideForce = glideForceMagnitude;
     }
 
     // Controls body rotation and jumping
@@ -75,7 +77,7 @@ public class PlayerController : MonoBehaviour
                 {
                     // Starting at -2 briefly pulls down, then ramps to the full force over 0.3
                     // seconds.
-                    StartCoroutine(GlideForceRampUp(-2, glideForceMagnitude));
+                    StartCoroutine(GlideForceRampUp(-2, fullGlideForce));
                     playerSprite.GetComponent<TrailRenderer>().startColor = glideScarfColor;
                     playerSprite.GetComponent<TrailRenderer>().endColor = glideScarfColor;
                 }
@@ -197,6 +199,11 @@ public class PlayerController : MonoBehaviour
     // Triggers every frame colliding with a collider
     void OnCollisionStay2D(Collision2D collision)
     {
+        if (isDead || hasWon)
+        {
+            return;
+        }
+
         if (collision.gameObject.CompareTag("Floor"))
         {
             currentSpeed = rb.velocity.magnitude;
@@ -293,9 +300,9 @@ public class PlayerController : MonoBehaviour
         StartCoroutine(ShowGlideBar(true, 0));
         // Steps 0.1 per frame, so large gains take many frames; a target below the current value
         // skips the loop.
-        for (float i = UIGlideBar.GetComponent<Slider>().value; i <= newValue; i+=0.1f)
+        for (float i = UIGlideBar.GetComponent<Slider>().value + 0.1f; i <= newValue; i+=0.1f)
         {
-            UIGlideBar.GetComponent<Slider>().value = i;
+            UIGlideBar.GetComponent<Slider>().value += 0.1f;
             yield return null;
         }
         StartCoroutine(ShowGlideBar(false, 2));

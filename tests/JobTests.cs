@@ -126,6 +126,16 @@ public class JobTests
         float alpha = bar.alpha;
         Frames(5);
         Assert.True(bar.alpha < alpha);
+
+        // A second press within the ramp still ends at the full force.
+        meter.value = 2;
+        Input.SetMouseButton(1, true);
+        Engine.Frame();
+        Input.SetMouseButton(1, false);
+        Engine.Frame();
+        Input.SetMouseButton(1, true);
+        Frames(20);
+        Assert.Equal(500, controller.glideForceMagnitude);
     }
 
     [Fact]
