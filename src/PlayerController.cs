@@ -320,24 +320,24 @@ public class PlayerController : MonoBehaviour
 
         if(state)
         {
-            float i = UIGlideBar.GetComponent<CanvasGroup>().alpha;
+            float alpha = UIGlideBar.GetComponent<CanvasGroup>().alpha;
 
             // Fades at 0.01 per frame, about 100 frames for a full fade regardless of frame rate.
-            while (i <= 1)
+            while (alpha <= 1)
             {
-                UIGlideBar.GetComponent<CanvasGroup>().alpha = i;
+                UIGlideBar.GetComponent<CanvasGroup>().alpha = alpha;
                 yield return null;
-                i += 0.01f;
+                alpha += 0.01f;
             }
         }
         else
         {
-            float i = UIGlideBar.GetComponent<CanvasGroup>().alpha;
-            while (i >= 0)
+            float alpha = UIGlideBar.GetComponent<CanvasGroup>().alpha;
+            while (alpha >= 0)
             {
-                UIGlideBar.GetComponent<CanvasGroup>().alpha = i;
+                UIGlideBar.GetComponent<CanvasGroup>().alpha = alpha;
                 yield return null;
-                i -= 0.01f;
+                alpha -= 0.01f;
             }
         }
     }
