@@ -19,16 +19,16 @@ public class BackgroundController : MonoBehaviour
             return;
         }
 
-        foreach (Transform obj in transform)
+        foreach (Transform layer in transform)
         {
             // Moon and sky move with the world to make it seem infinitely far away
-            if (obj.name != "Moon" && obj.name != "Sky")
+            if (layer.name != "Moon" && layer.name != "Sky")
             {
                 // Shift is velocity times parallaxMagnitude over |sortingOrder| * 10000, so deeper
                 // layers move less; e.g. velocity 10, magnitude 5, order -2 gives 0.0025 per
                 // frame. A sortingOrder of 0 divides by zero.
-                float newX = obj.transform.position.x - (player.GetComponent<Rigidbody2D>().velocity.x * parallaxMagnitude)/ (Mathf.Abs(obj.GetComponent<SpriteRenderer>().sortingOrder) * 10000);
-                obj.transform.position = new Vector3(newX, obj.transform.position.y, obj.transform.position.z);
+                float newX = layer.position.x - (player.GetComponent<Rigidbody2D>().velocity.x * parallaxMagnitude)/ (Mathf.Abs(layer.GetComponent<SpriteRenderer>().sortingOrder) * 10000);
+                layer.position = new Vector3(newX, layer.position.y, layer.position.z);
             }
         }
     }
